@@ -21,6 +21,12 @@ namespace UnityEngine
 			held = wasHeld = false;
 		}
 
+		// The first active object of that name, as the host's scene view would show it.
+		public static GameObject find(string name)
+		{
+			return GameObject.all.FirstOrDefault(o => o.activeInHierarchy && o.name == name);
+		}
+
 		public static void mouse(float x, float y, bool buttonHeld)
 		{
 			pointer = new Vector3(x, y, 0);
