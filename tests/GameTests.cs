@@ -318,6 +318,23 @@ public class GameTests
 	}
 
 	[Fact]
+	public void boatMissingTheGasStationEndsPastX100AndANewLevelStartsFromNoStars()
+	{
+		Level1Scene s = start(1);
+		s.playUntilBoatIsStill();
+		s.find("GasStation").transform.position = new Vector3(9, 20, 0);
+		s.main.addScore(5);
+		s.main.levelComplete();
+		s.play(() => s.gui.levelCompleteScreen.activeSelf);
+		Assert.Equal(-100, s.main.mainObject.transform.position.x);
+		s.main.moveParticlesAtInitialPosition();
+		Assert.Equal(500, Host.find("Particle").transform.position.y);
+		Assert.Equal(6, s.main.getStars() + s.main.getScore());
+		s.main.loadInitialData(s.main.getScene());
+		Assert.Equal(0, s.main.getStars() + s.main.getScore());
+	}
+
+	[Fact]
 	public void musicLoopsWithoutRestartEffectsPlayOverItAndSoundOffSilencesAll()
 	{
 		Level1Scene s = start(1);
