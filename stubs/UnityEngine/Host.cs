@@ -53,8 +53,9 @@ namespace UnityEngine
 				send(b, "Start");
 			}
 
-			physics(live.SelectMany(o => o.GetComponents<Collider>()).ToArray());
-			foreach (GameObject o in live.Where(o => o.GetComponents<Collider>().Any(c => holdsPointer(c.bounds))))
+			Collider[] colliders = live.SelectMany(o => o.GetComponents<Collider>()).ToArray();
+			physics(colliders);
+			foreach (GameObject o in colliders.Where(c => holdsPointer(c.bounds)).Select(c => c.gameObject).Distinct())
 			{
 				message(o, "OnMouseOver");
 			}
