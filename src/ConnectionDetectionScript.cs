@@ -14,6 +14,11 @@ public class ConnectionDetectionScript : MonoBehaviour
 	private MainScript mainScriptRef;
 	private bool isLevelComplete;
 	private bool touchDownState;
+	// Each power slides in on its own flag, so one arriving first does not stop the others.
+	private bool isMovingToPosition;
+	// Set by checkForObject on a power it rechecks, so that check adds to the running pass
+	// instead of clearing the board again.
+	private bool isNestedCheck;
 
 	private Vector3 initialPosition;
 
@@ -42,7 +47,7 @@ public class ConnectionDetectionScript : MonoBehaviour
 			// unit per frame.
 			this.transform.position = new Vector3(60, initialPosition.y, initialPosition.z);
 			this.gameObject.renderer.enabled = true;			
-			mainScriptRef.isBoatMoving = true;
+			mainScriptRef.isBoatMoving = isMovingToPosition = true;
 			isMainObject = true;
 		}
 	}
@@ -132,11 +137,12 @@ public class ConnectionDetectionScript : MonoBehaviour
 	    touchDownState = touchDownState_;
 	    
 	    //uncheck all the objects
-	    if(this.transform.CompareTag("Power")) {
+	    if(this.transform.CompareTag("Power") && !isNestedCheck) {
     	  // Only a power clears the whole board, so the links are rebuilt from scratch on every
     	  // recheck.
     	  this.uncheckAllObjects();	      
 	    }
+	    isNestedCheck = false;
 	    
 	    // This is set before the scan, so the power-to-power loop in checkForObject skips this
 	    // piece and does not recurse back into it.
@@ -306,8 +312,9 @@ public class ConnectionDetectionScript : MonoBehaviour
 	                        foreach (GameObject sourceSwitch in mainScriptRef.powersArray)
 	                        {
     	                        sourceSwitch.GetComponent<ConnectionDetectionScript>().setObjectSelected(true);
-    	                        // Because each nested call clears the board first, the final lit
-    	                        // state comes from the last power checked.
+    	                        // Nested calls do not clear the board, so what is already lit stays
+    	                        // lit and the other powers are not found unchecked again.
+    	                        sourceSwitch.GetComponent<ConnectionDetectionScript>().isNestedCheck = true;
     	                        sourceSwitch.GetComponent<ConnectionDetectionScript>().checkForConnection(touchDownState);
 	                        }
 	                        // This break only leaves the collider loop for the power that was
@@ -345,12 +352,12 @@ public class ConnectionDetectionScript : MonoBehaviour
 	      if(this.transform.position.x <= -100) {
 	          mainScriptRef.callLevelCompleteScene();
 	      }
-	    } else if(mainScriptRef.isBoatMoving && isMainObject) {
+	    } else if(isMovingToPosition && isMainObject) {
 	      this.transform.position = new Vector3(this.transform.position.x - 1f, this.transform.position.y, this.transform.position.z);
 	      // The snap back to initialPosition makes up for overshooting by part of a unit before
 	      // the first link check.
 	      if(this.transform.position.x <= initialPosition.x) {
-	          mainScriptRef.isBoatMoving = false;
+	          mainScriptRef.isBoatMoving = isMovingToPosition = false;
 	          this.transform.position = initialPosition;
 	          // false marks this as the start pass rather than a touch-down, so stars that were
 	          // not checked get their starSelected reset.

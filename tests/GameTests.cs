@@ -117,6 +117,17 @@ public class GameTests
 	}
 
 	[Fact]
+	public void secondBoatSlidesToItsOwnPlaceAndJoinsTheFirstBoatsNetwork()
+	{
+		Level1Scene s = start(1);
+		Level1Scene.piece("Boat2", Level1Scene.make("Powers", s.level, 0, 0, "Powers"), 12, -3, "Power", -1.5f, 0).AddComponent<ConnectionDetectionScript>();
+		s.play(() => s.main.mainObject && s.find("Boat2").transform.position.x == 12);
+		Assert.Equal(12, s.find("Boat2").transform.position.x);
+		s.find("Boat").GetComponent<ConnectionDetectionScript>().checkForConnection(false);
+		Assert.All(new[] { "S1", "S2", "S3", "S4", "Boat2", "GasStation" }, n => Assert.True(s.lit(n), n));
+	}
+
+	[Fact]
 	public void levelWithoutSwitchesStillLinks()
 	{
 		Level1Scene s = start(1);
