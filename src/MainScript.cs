@@ -44,7 +44,7 @@ public class MainScript : MonoBehaviour
 		for(int i = 0; i < gridParent.transform.childCount; i++)
 		{
 			// Grid children must be named with a four-character prefix followed by a 1-based
-			// number; "Grid3" style names would misparse. Child "xxxx3" lands in slot 2, so a gap
+			// number, such as "Grid3". Child "xxxx3" lands in slot 2, so a gap
 			// or duplicate number leaves a null slot or overwrites one.
 			int number = int.Parse(gridParent.transform.GetChild(i).name.Substring(4));
 			number--;
@@ -53,14 +53,14 @@ public class MainScript : MonoBehaviour
 		
 		// Each child of the particle prefab is matched to a star by index, so the prefab needs at
 		// least as many children as any level has stars.
-		GameObject temp = (GameObject) Instantiate(particlesObject, new Vector3(0.5f, 0.5f, 0.0f), Quaternion.identity);;
+		GameObject temp = (GameObject) Instantiate(particlesObject, new Vector3(0.5f, 0.5f, 0.0f), Quaternion.identity);
 		particlesArray = new GameObject[temp.transform.childCount];
 		for(int i = 0; i < temp.transform.childCount; i++)
 		{
 			particlesArray[i] = temp.transform.GetChild(i).gameObject;
 		}
 		
-		temp = (GameObject) Instantiate(bubblesObject, new Vector3(0.0f, 0, 0), Quaternion.identity);;
+		Instantiate(bubblesObject, new Vector3(0.0f, 0, 0), Quaternion.identity);
 	}
 	
 	public GameObject getScene()
@@ -121,15 +121,15 @@ public class MainScript : MonoBehaviour
 	{
 		objectsArray = null;
 		int num = 0;
-		foreach(Transform scenes in scene.transform)
+		foreach(Transform objectsParent in scene.transform)
 		{
-			if(scenes.CompareTag("MainObjects"))
+			if(objectsParent.CompareTag("MainObjects"))
 			{
-				objectsArray = new GameObject[scenes.childCount];
-				foreach(Transform allObjects in scenes)
+				objectsArray = new GameObject[objectsParent.childCount];
+				foreach(Transform child in objectsParent)
 				{
-					objectsArray[num] = allObjects.gameObject;
-					allObjects.GetChild(0).gameObject.GetComponent<ObjectScript>().setId(num);
+					objectsArray[num] = child.gameObject;
+					child.GetChild(0).gameObject.GetComponent<ObjectScript>().setId(num);
 					
 					num++;
 				}
@@ -143,14 +143,14 @@ public class MainScript : MonoBehaviour
 	{
 		starsArray = null;
 		int num = 0;
-		foreach(Transform scenes in scene.transform)
+		foreach(Transform objectsParent in scene.transform)
 		{
-			if(scenes.CompareTag("Stars"))
+			if(objectsParent.CompareTag("Stars"))
 			{
-				starsArray = new GameObject[scenes.childCount];
-				foreach(Transform allObjects in scenes)
+				starsArray = new GameObject[objectsParent.childCount];
+				foreach(Transform child in objectsParent)
 				{
-					starsArray[num] = allObjects.gameObject;
+					starsArray[num] = child.gameObject;
 					
 					num++;
 				}
@@ -164,14 +164,14 @@ public class MainScript : MonoBehaviour
 	{
 		staticObjectsArray = null;
 		int num = 0;
-		foreach(Transform scenes in scene.transform)
+		foreach(Transform objectsParent in scene.transform)
 		{
-			if(scenes.CompareTag("StaticObjects"))
+			if(objectsParent.CompareTag("StaticObjects"))
 			{
-				staticObjectsArray = new GameObject[scenes.childCount];
-				foreach(Transform allObjects in scenes)
+				staticObjectsArray = new GameObject[objectsParent.childCount];
+				foreach(Transform child in objectsParent)
 				{
-					staticObjectsArray[num] = allObjects.gameObject;
+					staticObjectsArray[num] = child.gameObject;
 					
 					num++;
 				}
@@ -185,14 +185,14 @@ public class MainScript : MonoBehaviour
 	{
 		powersArray = null;
 		int num = 0;
-		foreach(Transform scenes in scene.transform)
+		foreach(Transform objectsParent in scene.transform)
 		{
-			if(scenes.CompareTag("Powers"))
+			if(objectsParent.CompareTag("Powers"))
 			{
-				powersArray = new GameObject[scenes.childCount];
-				foreach(Transform allObjects in scenes)
+				powersArray = new GameObject[objectsParent.childCount];
+				foreach(Transform child in objectsParent)
 				{
-					powersArray[num] = allObjects.gameObject;
+					powersArray[num] = child.gameObject;
 					
 					num++;
 				}
@@ -206,14 +206,14 @@ public class MainScript : MonoBehaviour
 	{
 		switchesArray = null;
 		int num = 0;
-		foreach(Transform scenes in scene.transform)
+		foreach(Transform objectsParent in scene.transform)
 		{
-			if(scenes.CompareTag("Switches"))
+			if(objectsParent.CompareTag("Switches"))
 			{
-				switchesArray = new GameObject[scenes.childCount];
-				foreach(Transform allObjects in scenes)
+				switchesArray = new GameObject[objectsParent.childCount];
+				foreach(Transform child in objectsParent)
 				{
-					switchesArray[num] = allObjects.gameObject;
+					switchesArray[num] = child.gameObject;
 					
 					num++;
 				}
