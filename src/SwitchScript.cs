@@ -39,7 +39,6 @@ public class SwitchScript : MonoBehaviour {
         {
             if (laserObjectsParent.CompareTag(gameObject.transform.tag + "_Objects"))
             {
-                laserArray = null;
                 laserArray = new GameObject[laserObjectsParent.childCount];
 
                 foreach (Transform laserObject in laserObjectsParent)
@@ -90,20 +89,20 @@ public class SwitchScript : MonoBehaviour {
             // Reached only when some linked laser reports a colliding object.
             foreach(Transform connector in connectorsObject.transform)
             {
-                Collider connectorCollider = connector.gameObject.GetComponent<BoxCollider>() as Collider;
+                Collider connectorCollider = connector.gameObject.GetComponent<BoxCollider>();
 
-                foreach(GameObject laserObject in mainScriptRef.objectsArray)
+                foreach(GameObject gridObject in mainScriptRef.objectsArray)
                 {
                 	/* Check if that object is not currently selected in the unity scene */
-                    if (!laserObject.transform.GetChild(0).gameObject.GetComponent<ObjectScript>().isCurrentObject)
+                    if (!gridObject.transform.GetChild(0).gameObject.GetComponent<ObjectScript>().isCurrentObject)
                     {
-                        foreach(Collider objectCollider in laserObject.transform.GetChild(0).gameObject.GetComponents<BoxCollider>())
+                        foreach(Collider objectCollider in gridObject.transform.GetChild(0).gameObject.GetComponents<BoxCollider>())
                         { 
-                            Bounds cb = connectorCollider.bounds;
+                            Bounds connectorBounds = connectorCollider.bounds;
 
-                            if (cb.Intersects(objectCollider.bounds))
+                            if (connectorBounds.Intersects(objectCollider.bounds))
                             {
-                                if(laserObject.transform.GetChild(0).gameObject.GetComponent<ObjectScript>().isConnectedToBattery())
+                                if(gridObject.transform.GetChild(0).gameObject.GetComponent<ObjectScript>().isConnectedToBattery())
                                 {
                                     // One overlapping piece linked to the battery is enough.
                                     return true;
