@@ -4,16 +4,16 @@ public class ToggleBtnScript : MonoBehaviour {
 
     public GameObject OnButton;
     public GameObject OffButton;
-    private bool initialState = true;
-    string toggleButtonName = "Sound_State_GameName";
+    private bool isSoundOn = true;
+    string soundStateKey = "Sound_State_GameName";
 
     void Awake()
     {
         // The stored value defaults to 1, so sound starts on when nothing has been saved; any
         // value other than 1 counts as off.
-        initialState = (PlayerPrefs.GetInt(toggleButtonName, 1) == 1) ? true : false;    
+        isSoundOn = PlayerPrefs.GetInt(soundStateKey, 1) == 1;    
         toggleButtonImage();
-		Camera.main.GetComponent<SoundManager>().toggleSound(initialState);
+		Camera.main.GetComponent<SoundManager>().toggleSound(isSoundOn);
     }
 
     void OnMouseOver()
@@ -29,27 +29,27 @@ public class ToggleBtnScript : MonoBehaviour {
     void ButtonClicked()
     {
         // This is will switch off the sound.
-        if(initialState)
+        if(isSoundOn)
         {
-            initialState = false;
+            isSoundOn = false;
         	// The new state is saved before the sound and image are switched, so it persists
         	// across sessions.
-        	PlayerPrefs.SetInt(toggleButtonName, 0);
-			Camera.main.GetComponent<SoundManager>().toggleSound(initialState);
+        	PlayerPrefs.SetInt(soundStateKey, 0);
+			Camera.main.GetComponent<SoundManager>().toggleSound(isSoundOn);
 			toggleButtonImage();
         }
-        else if(!initialState)
+        else if(!isSoundOn)
         {
-            initialState = true;
-            PlayerPrefs.SetInt(toggleButtonName, 1);
-			Camera.main.GetComponent<SoundManager>().toggleSound(initialState);
+            isSoundOn = true;
+            PlayerPrefs.SetInt(soundStateKey, 1);
+			Camera.main.GetComponent<SoundManager>().toggleSound(isSoundOn);
 			toggleButtonImage();
         }
     }
 
     void toggleButtonImage()
     {
-        OnButton.SetActive(initialState);
-        OffButton.SetActive(!initialState);
+        OnButton.SetActive(isSoundOn);
+        OffButton.SetActive(!isSoundOn);
     }
 }
