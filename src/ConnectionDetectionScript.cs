@@ -299,14 +299,14 @@ public class ConnectionDetectionScript : MonoBehaviour
 	                Collider[] powerObjectColliders = powerObject.GetComponents<BoxCollider>();
 	                
 	                //for each collider of the power switch
-	                foreach (Collider switchCollider in powerObjectColliders)
+	                foreach (Collider powerCollider in powerObjectColliders)
 	                {
 	                    // Touching any unchecked power lights every power and rechecks from each
 	                    // of them, so linked sources share the same network.
 	                    Bounds connectorBounds = ch.gameObject.GetComponent<BoxCollider>().bounds;
 	                    
 	                    //Check whether the power switch is in the bounds
-	                    if(connectorBounds.Intersects(switchCollider.bounds))
+	                    if(connectorBounds.Intersects(powerCollider.bounds))
 	                    {
 	                        //select every power switch and check its connections
 	                        foreach (GameObject sourceSwitch in mainScriptRef.powersArray)
